@@ -261,7 +261,7 @@ namespace LicenseProviders
 							{
 							}
 						}
-						ByteBufferLicenseProvider.ShowMessage(message);
+						MusicManager.ZenDialog.ShowMessage(message);
 					}
 					if (this.settings.CheckVirtual)
 					{
@@ -411,7 +411,7 @@ namespace LicenseProviders
 									{
 									}
 								}
-								ByteBufferLicenseProvider.ShowMessage(message);
+								MusicManager.ZenDialog.ShowMessage(message);
 							}
 							if (this.settings.CheckVirtual)
 							{
@@ -549,7 +549,7 @@ namespace LicenseProviders
 									{
 									}
 								}
-								ByteBufferLicenseProvider.ShowMessage(message);
+								MusicManager.ZenDialog.ShowMessage(message);
 							}
 							if (this.settings.CheckVirtual)
 							{

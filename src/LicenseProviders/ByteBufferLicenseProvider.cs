@@ -147,7 +147,7 @@ namespace LicenseProviders
             internal int MaxUsers;
             internal int Version;
             internal ulong Checksum;
-            internal int TrialDays;
+            internal int DaysUsed;
             internal string Owner;
             string payloadBuffer;
 
@@ -207,7 +207,7 @@ namespace LicenseProviders
                         }
                         else if (parts[i * 2] == LicenseKeyNames.TrialDaysKey)
                         {
-                            TrialDays = ParseInt(parts[i * 2 + 1]);
+                            DaysUsed = ParseInt(parts[i * 2 + 1]);
                         }
                         else if (parts[i * 2] == LicenseKeyNames.ChecksumKey)
                         {
@@ -283,7 +283,7 @@ namespace LicenseProviders
                 AppendSegment(LicenseKeyNames.VersionKey);
                 AppendValue(Version);
                 AppendSegment(LicenseKeyNames.TrialDaysKey);
-                AppendValue(TrialDays);
+                AppendValue(DaysUsed);
                 AppendSegment(LicenseKeyNames.ChecksumKey);
                 AppendValue(Checksum);
                 AppendSegment(LicenseKeyNames.CreatedOnKey);

@@ -3,13 +3,11 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Forms;
 using ZenPoint.Common;
-using ZenPoint.Utils;
 using ZenPoint.Extensions;
 using System.Diagnostics;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using ZenPoint.Controls;
 using ZenPoint;
 using MusicManager.DAL.Helper;
 using System.Globalization;
@@ -155,10 +153,16 @@ namespace MusicManager
 
                 foreach (var song in existingSongs)
                 {
+                    if (worker.CancellationPending)
+                    {
+                        // A cancelled run stops at its next file and ends as cancelled.
+                        e.Cancel = true;
+                        return;
+                    }
                     // GetAlbum returns null when no album in existingAlbums has this ID.
                     var album = GetAlbum(existingAlbums, song.AlbumID);
 
-                    // Album paths end with a backslash, as shPath does when songs are inserted
+                    // Album paths end with the separator, as shPath does when songs are inserted
                     // below, so this rebuilds the full file path used as the songHash key.
                     var path = album.Path + song.FileName;
                     if (songHash.ContainsKey(path))
@@ -258,6 +262,12 @@ namespace MusicManager
                     // Insert new song from path
                     foreach (var key in songHash.Keys)
                     {
+                        if (worker.CancellationPending)
+                        {
+                            // A cancelled run stops at its next file and ends as cancelled.
+                            e.Cancel = true;
+                            return;
+                        }
                         var songData = songHash[key];
 
                         var longFilePath = songData.GetFileName();
@@ -270,10 +280,10 @@ namespace MusicManager
                             year = Convert.ToInt32(wmfInfo.Year);
                         }
 
-                        // The folder part keeps its trailing backslash, e.g. "C:\Music\A\x.mp3"
+                        // The folder part keeps its trailing separator, e.g. "C:\Music\A\x.mp3"
                         // gives "C:\Music\A\" and "x.mp3".
-                        var shPath = longFilePath.Substring(0, longFilePath.LastIndexOf(@"\") + 1);
-                        var fileName = longFilePath.Substring(longFilePath.LastIndexOf(@"\") + 1);
+                        var shPath = longFilePath.Substring(0, longFilePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+                        var fileName = longFilePath.Substring(longFilePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                         var fi = new FileInfo(longFilePath);
 
                         var albumName = StringHelper.BigFirstLetter(StringHelper.CutString(StringHelper.TrimName(

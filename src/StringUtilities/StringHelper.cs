@@ -51,9 +51,8 @@ namespace StringUtilities
 
             Regex regexObj = new Regex(@"^\*?[0-9]*(-|:|\.)*[-\s]*[0-9]+[-\s]+|^\*?[0-9][0-9](-|:|\.)*[-\s]+|" + regexEnd, options);
 
-            // Only the first match is kept and trimmed; input matching none of the alternatives
-            // gives an empty string.
-            return regexObj.Match(s).Value.Trim();
+            // A leading track number and a trailing extension are removed and the rest trimmed.
+            return regexObj.Replace(s, "").Trim();
         }
 
         internal static string CutString(string str, int max)
@@ -77,11 +76,10 @@ namespace StringUtilities
             for (int i = 0; i < dirstrings.Count; i++)
             {
                 string ds = dirstrings[i];
-                // A trailing slash is added so that "/temp/music" does not match
-                // "/temp/musical/x"; the comparison is case-sensitive and matches backslash paths
-                // only if the list entries use them too.
-                if (!ds.EndsWith("/"))
-                    ds += "/";
+                // A trailing separator is added so that "/temp/music" does not match
+                // "/temp/musical/x"; the comparison is case-sensitive.
+                if (!ds.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
+                    ds += System.IO.Path.DirectorySeparatorChar;
                 if (strSearch.StartsWith(ds))
                     return true;
             }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Data.SqlServerCe;
 using MusicManager.Persists;
-using GarreDex.Common;
+using ZenPoint.Common;
 
 namespace MusicManager.Facade
 {
@@ -24,7 +24,7 @@ namespace MusicManager.Facade
 		static SongsFacade()
 		{
 			// Every facade call opens its connection from this string.
-			_ConnectionString = "YOUR_CONNECTION_STRING";
+			_ConnectionString = ObjectPool.ConnectionString;
 		}
 		#endregion
 

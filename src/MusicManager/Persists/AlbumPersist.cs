@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.SqlServerCe;
 using System.Data.Common;
-using GarreDex.Common;
+using ZenPoint.Common;
 
 namespace MusicManager.Persists
 {
@@ -24,7 +24,7 @@ namespace MusicManager.Persists
             AlbumInfo inf = null;
             if (dr.Read())
             {
-                inf = new GarreDex.Common.AlbumInfo();
+                inf = new ZenPoint.Common.AlbumInfo();
 
                 inf.AlbumID = ReadProperty(dr, "albumid").ToInt();
                 inf.Title = ReadProperty(dr, "title").ToString();

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.SqlServerCe;
 using System.Data.Common;
-using GarreDex.Common;
+using ZenPoint.Common;
 
 namespace MusicManager.Persists
 {
@@ -24,7 +24,7 @@ namespace MusicManager.Persists
             ArtistInfo inf = null;
             if (dr.Read())
             {
-                inf = new GarreDex.Common.ArtistInfo();
+                inf = new ZenPoint.Common.ArtistInfo();
 
                 inf.ArtistID = ReadProperty(dr, "artistid").ToInt();
                 inf.Title = ReadProperty(dr, "title").ToString();

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlServerCe;
-using GarreDex.Common;
+using ZenPoint.Common;
 
 
 namespace MusicManager.Persists

@@ -120,7 +120,7 @@ namespace MusicManager.Persists
         {
             // Song links are deleted before the playlist row, within one command text, so no
             // PlayListSongs row is left pointing at a removed playlist.
-            string sqlCommand = @"DELETE FROM PlayListSongs where PlaylistID = @playlistid
+            string sqlCommand = @"DELETE FROM PlayListSongs where PlaylistID = @playlistid;
             DELETE FROM Playlists where PlaylistID = @playlistid";
             SqlCeCommand cmd = new SqlCeCommand(sqlCommand, Connection);
             cmd.Parameters.Add("@playlistid", PlaylistID);
@@ -186,9 +186,9 @@ namespace MusicManager.Persists
         internal void InsertPlaylist(string title, bool randomselect, bool canadd, 
             bool statistic, int maxsongs, bool fullcontrol, bool showall, bool canpause)
         {
-            // DefaultPlayList takes @randomplaylist, which no line below adds to the command.
+            // DefaultPlayList takes the randomselect value.
             string sqlCommand = @"insert into PlayLists (Title, RandomSelect, CanAdd, MaxSongs, DefaultPlayList, Statistic, FullControl, ShowAll, CanPause)
-                                values (@title,@randomselect, @canadd, @maxsongs,@randomplaylist, @statistic, @fullcontrol, @showall, @canpause)";
+                                values (@title,@randomselect, @canadd, @maxsongs,@randomselect, @statistic, @fullcontrol, @showall, @canpause)";
             SqlCeCommand cmd = new SqlCeCommand(sqlCommand, Connection);
             cmd.Parameters.Add("@title", title);
             cmd.Parameters.Add("@randomselect", randomselect);

@@ -160,9 +160,8 @@ namespace MusicManager.Persists
         #region "Playlist"
         internal List<SongInfo> SelectPlaylist(int PlaylistID)
         {
-            // The column list has no Duration, but FillInfo still reads Duration for every row.
             string sql = "SELECT " +
-                "s.SongID, s.Title, s.AlbumID, s.ArtistID, s.GenreID, s.FileName, s.Track, s.Comment, s.PublishYear, s.LastTimePlayed, s.Played, s.Modified, s.Created, s.Valid " +
+                "s.SongID, s.Title, s.AlbumID, s.ArtistID, s.GenreID, s.FileName, s.Track, s.Duration, s.Comment, s.PublishYear, s.LastTimePlayed, s.Played, s.Modified, s.Created, s.Valid " +
                 "FROM playlists p " +
                     "INNER JOIN playlistsongs ps ON p.PlaylistID=ps.PlaylistID " +
                     "INNER JOIN songs s ON ps.SongID=s.SongID " +
@@ -182,7 +181,7 @@ namespace MusicManager.Persists
         {
             // Every song regardless of Valid, sorted by Title as plain text.
             string sql = "SELECT " +
-                "s.SongID, s.Title, s.AlbumID, s.ArtistID, s.GenreID, s.FileName, s.Track, s.Comment, s.PublishYear, s.LastTimePlayed, s.Played, s.Modified, s.Created, s.Valid " +
+                "s.SongID, s.Title, s.AlbumID, s.ArtistID, s.GenreID, s.FileName, s.Track, s.Duration, s.Comment, s.PublishYear, s.LastTimePlayed, s.Played, s.Modified, s.Created, s.Valid " +
                 "FROM songs s " +
                 "ORDER BY " +
                     "Title";

@@ -7,19 +7,19 @@ namespace MusicManager.Utils
     {
         #region Formaters
         /// <summary>
-        /// The argument is in TimeSpan ticks (100 ns). Fields are not zero padded: 65 s gives
-        /// "1:5", and whole days are dropped, so 25 h gives "1:0:0".
+        /// The argument is in TimeSpan ticks (100 ns). Fields after the first are padded to two
+        /// digits: 65 s gives "1:05", and whole days are dropped, so 25 h gives "1:00:00".
         /// </summary>
         public static string GetDuration(long durarion)
         {
             TimeSpan time = new TimeSpan(durarion);
             if (time.Hours > 0)
             {
-                return String.Format("{0:D}",time.Hours) + ":" + String.Format("{0:D}",time.Minutes) + ":" + String.Format("{0:D}",time.Seconds);
+                return String.Format("{0:D}",time.Hours) + ":" + String.Format("{0:D2}",time.Minutes) + ":" + String.Format("{0:D2}",time.Seconds);
             }
             else
             {
-                return String.Format("{0:D}",time.Minutes) + ":" + String.Format("{0:D}",time.Seconds);
+                return String.Format("{0:D}",time.Minutes) + ":" + String.Format("{0:D2}",time.Seconds);
             }
 
         }
@@ -66,9 +66,8 @@ namespace MusicManager.Utils
 
         public static string GetSortString(string title)
         {
-            // Alternation binds loosest, so the ^ anchor applies only to "the"; any "a" anywhere,
-            // and any "an " followed by a space, also match and are padded.
-            string pattern = @"^(the)|(a)|(an) ";
+            // Only a leading article followed by a space matches and is padded.
+            string pattern = @"^(the|a|an) ";
             return Regex.Replace(title,pattern,new MatchEvaluator(DemoReplace));
 
 

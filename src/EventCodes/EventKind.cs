@@ -1,0 +1,7 @@
+namespace EventCodes
+{
+    internal enum EventKind
+    {
+        EvaluationExpired
+    }
+}

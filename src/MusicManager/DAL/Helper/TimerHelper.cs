@@ -1,0 +1,31 @@
+using System;
+
+namespace MusicManager.DAL.Helper
+{
+    /// <summary>
+    /// Times the steps of an import for the trace output.
+    /// </summary>
+    public static class TimerHelper
+    {
+        /// <summary>
+        /// Returns the start time; the argument is the earlier value and is replaced.
+        /// </summary>
+        public static TimeSpan StartTimer(TimeSpan time)
+        {
+            return DateTime.Now.TimeOfDay;
+        }
+
+        /// <summary>
+        /// Time passed since start.
+        /// </summary>
+        public static TimeSpan EndTimer(TimeSpan start)
+        {
+            return DateTime.Now.TimeOfDay - start;
+        }
+
+        public static string Trace(TimeSpan elapsed)
+        {
+            return elapsed.TotalMilliseconds.ToString("0") + " ms";
+        }
+    }
+}
