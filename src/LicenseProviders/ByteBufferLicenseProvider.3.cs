@@ -43,13 +43,14 @@ namespace LicenseProviders
         {
             List<string> stored = new List<string>();
             string location = ProcessMemoryHelper.GetLocationText(type.Assembly);
-            if (location.Length > 0 && File.Exists(Path.Combine(Path.GetDirectoryName(location), LicenseFileName)))
+            string file = location.Length > 0 ? Path.Combine(Path.GetDirectoryName(location), LicenseFileName) : "";
+            if (File.Exists(file))
             {
-                stored.Add(File.ReadAllText(Path.Combine(Path.GetDirectoryName(location), LicenseFileName)));
+                stored.Add(File.ReadAllText(file));
             }
+            RegistryKey root = UseLocalMachine() ? Registry.LocalMachine : Registry.CurrentUser;
             foreach (int[] entry in new[] { new[] { 23592, 23598 }, new[] { 23604, 23610 }, new[] { 23616, 23622 } })
             {
-                RegistryKey root = UseLocalMachine() ? Registry.LocalMachine : Registry.CurrentUser;
                 using (RegistryKey key = root.OpenSubKey(LicenseKeyNames.SettingKey01 + RegistrySubKeyName + ProcessMemoryHelper.DecryptString(entry[0]), false))
                 {
                     if (key != null && key.GetValue(ProcessMemoryHelper.DecryptString(entry[1])) is string text)

@@ -153,12 +153,8 @@ namespace MusicManager
 
                 foreach (var song in existingSongs)
                 {
-                    if (worker.CancellationPending)
-                    {
-                        // A cancelled run stops at its next file and ends as cancelled.
-                        e.Cancel = true;
+                    if (CancelRequested(e))
                         return;
-                    }
                     // GetAlbum returns null when no album in existingAlbums has this ID.
                     var album = GetAlbum(existingAlbums, song.AlbumID);
 
@@ -262,12 +258,8 @@ namespace MusicManager
                     // Insert new song from path
                     foreach (var key in songHash.Keys)
                     {
-                        if (worker.CancellationPending)
-                        {
-                            // A cancelled run stops at its next file and ends as cancelled.
-                            e.Cancel = true;
+                        if (CancelRequested(e))
                             return;
-                        }
                         var songData = songHash[key];
 
                         var longFilePath = songData.GetFileName();
@@ -453,6 +445,15 @@ namespace MusicManager
             // Reached only when the try block completes. An exception skips this message and
             // surfaces as e.Error in the completed handler.
             worker.ReportProgress(0, "Parsing finished");
+        }
+
+        /// <summary>
+        /// A cancelled run stops at its next file and ends as cancelled.
+        /// </summary>
+        private bool CancelRequested(DoWorkEventArgs e)
+        {
+            e.Cancel = worker.CancellationPending;
+            return e.Cancel;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

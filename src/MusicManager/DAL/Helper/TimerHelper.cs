@@ -12,7 +12,7 @@ namespace MusicManager.DAL.Helper
         /// </summary>
         public static TimeSpan StartTimer(TimeSpan time)
         {
-            return DateTime.Now.TimeOfDay;
+            return new TimeSpan(DateTime.Now.Ticks);
         }
 
         /// <summary>
@@ -20,7 +20,7 @@ namespace MusicManager.DAL.Helper
         /// </summary>
         public static TimeSpan EndTimer(TimeSpan start)
         {
-            return DateTime.Now.TimeOfDay - start;
+            return new TimeSpan(DateTime.Now.Ticks) - start;
         }
 
         public static string Trace(TimeSpan elapsed)
