@@ -29,7 +29,8 @@ namespace Example
                 using (SqlCeConnection connection = new SqlCeConnection(ObjectPool.ConnectionString))
                 {
                     connection.Open();
-                    new SqlCeCommand(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "music.sql")), connection).ExecuteNonQuery();
+                    foreach (string statement in File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "music.sql")).Split(';'))
+                        new SqlCeCommand(statement, connection).ExecuteNonQuery();
                 }
             }
             switch (args[0])

@@ -1,5 +1,6 @@
--- The music database (music.sdf), made from this file where it is missing. Text compares without
--- regard to case, as in SQL Server Compact; tb_track and tblSongs read the songs table.
+-- The music database (music.sdf), made from this file where it is missing, one statement at a time.
+-- Text compares without regard to case, as in SQL Server Compact. tb_track and tblSongs read the
+-- songs table.
 CREATE TABLE Directories (DirectoryID INTEGER PRIMARY KEY AUTOINCREMENT, Path nvarchar(255) COLLATE NOCASE);
 CREATE TABLE PhotoDirectories (DirectoryID INTEGER PRIMARY KEY AUTOINCREMENT, Path nvarchar(255) COLLATE NOCASE);
 CREATE TABLE tb_artist (artistid INTEGER PRIMARY KEY AUTOINCREMENT, title nvarchar(50) COLLATE NOCASE);
@@ -9,4 +10,4 @@ CREATE TABLE songs (SongID INTEGER PRIMARY KEY AUTOINCREMENT, Title nvarchar(50)
 CREATE VIEW tb_track AS SELECT * FROM songs;
 CREATE VIEW tblSongs AS SELECT * FROM songs;
 CREATE TABLE PlayLists (PlaylistID INTEGER PRIMARY KEY AUTOINCREMENT, Title nvarchar(50) COLLATE NOCASE, RandomSelect bit, CanAdd bit, MaxSongs int, DefaultPlayList bit, Statistic bit, FullControl bit, ShowAll bit, CanPause bit);
-CREATE TABLE PlayListSongs (PlaylistID int, SongID int, SongOrder INTEGER PRIMARY KEY AUTOINCREMENT);
+CREATE TABLE PlayListSongs (PlaylistID int, SongID int, SongOrder INTEGER PRIMARY KEY AUTOINCREMENT)

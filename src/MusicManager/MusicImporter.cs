@@ -43,6 +43,9 @@ namespace MusicManager
         public MusicImporter()
         {
             worker = new BackgroundWorker();
+            worker.DoWork += new DoWorkEventHandler(worker_DoWork);
+            worker.ProgressChanged += new ProgressChangedEventHandler(worker_ProgressChanged);
+            worker.RunWorkerCompleted += worker_RunWorkerCompleted;
             // The log4net configuration is read from Config.xml, resolved against the current
             // working directory, and reloaded whenever that file changes.
             log4net.Config.XmlConfigurator.ConfigureAndWatch(new FileInfo("Config.xml"));
@@ -116,19 +119,15 @@ namespace MusicManager
                 var processedPaths = new List<string>();
                 foreach (var directory in directories)
                 {
-                    try
-                    {
-                        // A missing root is skipped and not added to processedPaths, so any album
-                        // under it is deleted in the next loop. A scan that throws is swallowed
-                        // and has the same effect.
-                        if (!Directory.Exists(directory.Path))
-                            continue;
-                        ImageFileHelper.GetFiles(directory.Path, songHash);
-                        // Stored lower-case so the comparison with album.Path.ToLower() below
-                        // ignores case.
-                        processedPaths.Add(directory.Path.ToLower());
-                    }
-                    catch { }
+                    // A missing root is skipped and not added to processedPaths, so any album
+                    // under it is deleted in the next loop. A scan that throws ends the import
+                    // before anything is deleted.
+                    if (!Directory.Exists(directory.Path))
+                        continue;
+                    ImageFileHelper.GetFiles(directory.Path, songHash);
+                    // Stored lower-case so the comparison with album.Path.ToLower() below
+                    // ignores case.
+                    processedPaths.Add(directory.Path.ToLower());
                 }
 
                 Trace.WriteLine("Files found", TimerHelper.Trace(TimerHelper.EndTimer(myTime)));
@@ -168,7 +167,7 @@ namespace MusicManager
                         var songTime = new TimeSpan(fileTime.Ticks);
                         var existingTime = new TimeSpan(song.Modified.Ticks);
                         var timeDiff = songTime.Subtract(existingTime);
-                        if (timeDiff.Seconds != 0)
+                        if ((int)timeDiff.TotalSeconds != 0)
                         {
                             var wmfInfo = new WMF.WMFInformation(path);
                             int year = 0;
@@ -186,7 +185,7 @@ namespace MusicManager
                                 StringHelper.TrimName(
                                 wmfInfo.AlbumTitle), 50));
 
-                            if (album.Path.Contains(@"internet\Streamripper"))
+                            if (album.Path.Contains(Path.Combine("internet", "Streamripper")))
                             {
                                 albumName = "Streamripper";
                             }
@@ -281,7 +280,7 @@ namespace MusicManager
                         var albumName = StringHelper.BigFirstLetter(StringHelper.CutString(StringHelper.TrimName(
                                                                 wmfInfo.AlbumTitle), 50));
 
-                        if (longFilePath.ToLower().Contains(@"internet\Streamripper"))
+                        if (longFilePath.ToLower().Contains(Path.Combine("internet", "streamripper")))
                         {
                             albumName = "Streamripper";
                         }
@@ -524,11 +523,6 @@ namespace MusicManager
         {
             worker.WorkerSupportsCancellation = true;
             worker.WorkerReportsProgress = true;
-            // The handlers are attached here, not in the constructor, so events raised before the
-            // first call have no handlers.
-            worker.DoWork += new DoWorkEventHandler(worker_DoWork);
-            worker.ProgressChanged += new ProgressChangedEventHandler(worker_ProgressChanged);
-            worker.RunWorkerCompleted += worker_RunWorkerCompleted;
             // BackgroundWorker throws InvalidOperationException if it is still running from an
             // earlier call.
             worker.RunWorkerAsync();

@@ -11,7 +11,7 @@ namespace MusicManager
         /// List order is the rank: the index of the first matching pattern is returned, so earlier
         /// entries win when a name matches several.
         /// </summary>
-        List<string> priority = new List<string>() { @"^cover.jpg$", @".*\AND LOGO\.jpg$", @"^folder\.jpg$", @"^frontcover.jpg$", @"^fc\.jpg$" };
+        List<string> priority = new List<string>() { @"^cover.jpg$", @".*AND LOGO\.jpg$", @"^folder\.jpg$", @"^frontcover.jpg$", @"^fc\.jpg$" };
         public int GetSortID(string fileName)
         {
             int ret = -1;

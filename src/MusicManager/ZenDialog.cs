@@ -32,8 +32,11 @@ namespace MusicManager
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void ShowMessage(string message)
 		{
-			// ShowDialog blocks the caller until the dialog closes.
-			new ZenDialog(message).ShowDialog();
+			// ShowDialog blocks the caller until the dialog closes; the form is then disposed.
+			using (ZenDialog dialog = new ZenDialog(message))
+			{
+				dialog.ShowDialog();
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

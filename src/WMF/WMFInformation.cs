@@ -417,7 +417,8 @@ namespace WMF
 						}
 						else if (pType == AttributeType.Dword && attributeByName != null)
 						{
-							track = Convert.ToInt32(BitConverter.ToUInt32(attributeByName, 0));
+							// A value past int range wraps instead of ending the read.
+							track = (int)BitConverter.ToUInt32(attributeByName, 0);
 						}
 						attributeByName = GetAttributeByName(headerInfo, ProcessMemoryHelper.DecryptString(388), ref pType);
 						if (pType == AttributeType.String && attributeByName != null)
@@ -459,7 +460,6 @@ namespace WMF
 						}
 						result = true;
 					}
-					editor.Close();
 				}
 				else
 				{
@@ -469,6 +469,14 @@ namespace WMF
 			catch
 			{
 				result = false;
+			}
+			finally
+			{
+				// Closed on every path once created, also when a decoding step throws.
+				if (editor != null)
+				{
+					editor.Close();
+				}
 			}
 			return result;
 		}
@@ -528,7 +536,7 @@ namespace WMF
 				}
 				if (value[0] == byte.MaxValue && value[1] == 254)
 				{
-					return Encoding.BigEndianUnicode.GetString(value);
+					return Encoding.Unicode.GetString(value);
 				}
 				StringBuilder stringBuilder = new StringBuilder();
 				// Otherwise the bytes are read as little-endian chars and the final two bytes (the

@@ -51,7 +51,7 @@ namespace System.Data.SqlServerCe
         }
     }
 
-    public class SqlCeCommand
+    public class SqlCeCommand : IDisposable
     {
         private readonly SqliteCommand command;
 
@@ -65,16 +65,18 @@ namespace System.Data.SqlServerCe
 
         /// <summary>
         /// SQL Server Compact's own forms in SQLite's words: INSERT without INTO, DELETE without
-        /// FROM, @@IDENTITY, ISNULL, the dbo. schema and a number written against a keyword.
+        /// FROM, @@IDENTITY, ISNULL and the dbo. schema. Like SQL Server Compact, it takes one
+        /// statement per command.
         /// </summary>
         private static string Translate(string sql)
         {
+            if (sql.Trim().TrimEnd(';').Contains(";"))
+                throw new InvalidOperationException("There was an error parsing the query: one statement per command.");
             sql = Regex.Replace(sql, @"\bINSERT\s+(?!INTO\b)", "INSERT INTO ", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\bDELETE\s+(?!FROM\b)", "DELETE FROM ", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"@@identity", "last_insert_rowid()", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\bISNULL\s*\(", "IFNULL(", RegexOptions.IgnoreCase);
-            sql = Regex.Replace(sql, @"\bdbo\.", "", RegexOptions.IgnoreCase);
-            return Regex.Replace(sql, @"\b(\d+)(?=[A-Za-z_])", "$1 ");
+            return Regex.Replace(sql, @"\bdbo\.", "", RegexOptions.IgnoreCase);
         }
 
         public int ExecuteNonQuery()
@@ -85,6 +87,11 @@ namespace System.Data.SqlServerCe
         public object ExecuteScalar()
         {
             return command.ExecuteScalar();
+        }
+
+        public void Dispose()
+        {
+            command.Dispose();
         }
 
         /// <summary>
@@ -100,7 +107,7 @@ namespace System.Data.SqlServerCe
         }
     }
 
-    public class SqlCeDataReader
+    public class SqlCeDataReader : IDisposable
     {
         private readonly string[] names;
         private readonly List<object[]> rows = new List<object[]>();
@@ -122,6 +129,11 @@ namespace System.Data.SqlServerCe
         public bool Read()
         {
             return ++current < rows.Count;
+        }
+
+        public void Dispose()
+        {
+            rows.Clear();
         }
 
         /// <summary>

@@ -23,6 +23,11 @@ namespace MusicManager.Tests
 
         private readonly List<string> messages = new List<string>();
 
+        // One importer for every run of a test, as a player keeps it.
+        private readonly MusicImporter importer;
+
+        private MusicCollection collection;
+
         public ImportTests()
         {
             TestDatabase.Fresh();
@@ -41,6 +46,9 @@ namespace MusicManager.Tests
                 facade.InsertDirectory(root);
                 facade.InsertSong("Stored", "Best Of", "Band", "Rock", Folder("D/"), "stored.mp3", 1, 0, "", "1987", File.GetLastWriteTime(Folder("D/stored.mp3")), true);
             }
+            importer = new MusicImporter();
+            importer.OnImportStatusChanged += (sender, message) => messages.Add(message);
+            importer.OnImportFinished += (sender, result) => collection = result;
         }
 
         private string Folder(string path)
@@ -50,15 +58,12 @@ namespace MusicManager.Tests
 
         private MusicCollection Import(bool cancel = false)
         {
-            MusicImporter importer = new MusicImporter();
-            MusicCollection collection = null;
-            importer.OnImportStatusChanged += (sender, message) => messages.Add(message);
-            importer.OnImportFinished += (sender, result) => collection = result;
+            collection = null;
             ImportContext context = new ImportContext();
             SynchronizationContext.SetSynchronizationContext(context);
-            importer.ImportMusic();
             if (cancel)
-                importer.Cancel();
+                importer.OnImportStatusChanged += (sender, message) => importer.Cancel();
+            importer.ImportMusic();
             Assert.True(context.Completed.WaitOne(60000));
             return collection;
         }
@@ -130,6 +135,15 @@ namespace MusicManager.Tests
             Assert.Null(Import(true));
             Assert.DoesNotContain("Parsing finished", messages);
             Assert.Equal(new[] { "D/stored.mp3" }.Select(Folder), StoredFiles());
+        }
+
+        [Fact]
+        public void SongsInTheStreamripperFolderGoToItsAlbum()
+        {
+            Directory.CreateDirectory(Folder("internet/Streamripper"));
+            File.WriteAllBytes(Folder("internet/Streamripper/r1.mp3"), new byte[64]);
+
+            Assert.Equal("Streamripper", Import().Albums.Single(a => a.Path == Folder("internet/Streamripper/")).Title);
         }
 
         [Fact]

@@ -21,7 +21,8 @@ namespace MusicManager.Tests
             using (SqlCeConnection connection = new SqlCeConnection(ObjectPool.ConnectionString))
             {
                 connection.Open();
-                new SqlCeCommand(File.ReadAllText("music.sql"), connection).ExecuteNonQuery();
+                foreach (string statement in File.ReadAllText("music.sql").Split(';'))
+                    new SqlCeCommand(statement, connection).ExecuteNonQuery();
             }
         }
 

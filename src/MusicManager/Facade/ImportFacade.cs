@@ -251,6 +251,7 @@ namespace MusicManager.Facade
         {
             AlbumPersist data = new AlbumPersist(_connection);
             data.DeleteAlbum(AlbumID);
+            _albumHashTable.Clear();
         }
 
         public void DeleteSong(int SongID)
@@ -261,8 +262,8 @@ namespace MusicManager.Facade
         #endregion
 
         /// <summary>
-        /// Cleanup goes through the persist classes only and does not clear the in-memory caches.
-        /// Cached entries whose rows are removed can then be handed out with stale IDs.
+        /// Cleanup goes through the persist classes and then clears the in-memory caches, so no
+        /// cached entry hands out the ID of a removed row.
         /// </summary>
         internal void CleanUp()
         {
@@ -273,6 +274,9 @@ namespace MusicManager.Facade
             albumpersist.CleanUp();
             artistpersist.CleanUp();
             genrepersist.CleanUp();
+            _albumHashTable.Clear();
+            _genreHashTable.Clear();
+            _artistHashTable.Clear();
         }
 
         public void Dispose()

@@ -98,9 +98,11 @@ namespace MusicManager.Persists
             cmSel.Parameters.Add("@title", Title);
             cmSel.Parameters.Add("@path", Path);
 
-            SqlCeDataReader dr = cmSel.ExecuteReader();
-
-            return FillInfo(dr);
+            using (cmSel)
+            using (SqlCeDataReader dr = cmSel.ExecuteReader())
+            {
+                return FillInfo(dr);
+            }
         }
 
         /// <summary>
@@ -161,9 +163,11 @@ namespace MusicManager.Persists
 
             SqlCeCommand cmSel = new SqlCeCommand(sql, Connection);
 
-            SqlCeDataReader dr = cmSel.ExecuteReader();
-
-            return FillInfoCollection(dr);
+            using (cmSel)
+            using (SqlCeDataReader dr = cmSel.ExecuteReader())
+            {
+                return FillInfoCollection(dr);
+            }
         }
 
         internal List<AlbumInfo> SelectAll()
@@ -173,9 +177,11 @@ namespace MusicManager.Persists
 
             SqlCeCommand cmSel = new SqlCeCommand(sql, Connection);
 
-            SqlCeDataReader dr = cmSel.ExecuteReader();
-
-            return FillInfoCollection(dr);
+            using (cmSel)
+            using (SqlCeDataReader dr = cmSel.ExecuteReader())
+            {
+                return FillInfoCollection(dr);
+            }
         }
 
         /// <summary>

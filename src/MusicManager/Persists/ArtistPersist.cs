@@ -90,9 +90,11 @@ namespace MusicManager.Persists
 
             SqlCeCommand cmSel = new SqlCeCommand(sql, Connection);
             cmSel.Parameters.Add("@title", Title);
-            SqlCeDataReader dr = cmSel.ExecuteReader();
-
-            return FillInfo(dr);
+            using (cmSel)
+            using (SqlCeDataReader dr = cmSel.ExecuteReader())
+            {
+                return FillInfo(dr);
+            }
         }
 
         /// <summary>
@@ -112,7 +114,7 @@ namespace MusicManager.Persists
             {
                 // Only a change in letter case triggers an update; an exact match is returned
                 // untouched, avoiding a needless write.
-                if (act.Title.ToLower() != Title.ToLower())
+                if (act.Title != Title)
                 {
                     act.Title = Title;
                     UpdateArtist(act);
@@ -138,9 +140,11 @@ namespace MusicManager.Persists
 
             SqlCeCommand cmSel = new SqlCeCommand(sql, Connection);
 
-            SqlCeDataReader dr = cmSel.ExecuteReader();
-
-            return FillInfoCollection(dr);
+            using (cmSel)
+            using (SqlCeDataReader dr = cmSel.ExecuteReader())
+            {
+                return FillInfoCollection(dr);
+            }
         }
 
         /// <summary>

@@ -58,16 +58,22 @@ namespace MusicManager.Persists
         {
             string sqlCommand = @"SELECT * FROM Directories";
             SqlCeCommand cmd = new SqlCeCommand(sqlCommand, Connection);
-            SqlCeDataReader dr = cmd.ExecuteReader();
-            return FillInfoCollection(dr);
+            using (cmd)
+            using (SqlCeDataReader dr = cmd.ExecuteReader())
+            {
+                return FillInfoCollection(dr);
+            }
         }
 
         internal List<DirectoryInfo> SelectPhotosAll()
         {
             string sqlCommand = "SELECT * FROM PhotoDirectories";
             SqlCeCommand cmd = new SqlCeCommand(sqlCommand, Connection);
-            SqlCeDataReader dr = cmd.ExecuteReader();
-            return FillInfoCollection(dr);
+            using (cmd)
+            using (SqlCeDataReader dr = cmd.ExecuteReader())
+            {
+                return FillInfoCollection(dr);
+            }
         }
 
         /// <summary>

@@ -135,9 +135,11 @@ namespace MusicManager.Persists
 			SqlCeCommand _command = new SqlCeCommand(_sqlQuery, Connection);
 			_command.Parameters.Add("@Title", Title);
 
-			SqlCeDataReader _dr = _command.ExecuteReader();
-
-			return FillInfo(_dr);
+			using (_command)
+			using (SqlCeDataReader _dr = _command.ExecuteReader())
+			{
+				return FillInfo(_dr);
+			}
 		}
 
 		/// <summary>
@@ -154,7 +156,7 @@ namespace MusicManager.Persists
 			{
 				// We Still need to update the Title, but it might be identical
 				// but in different character case
-				if ( _Genre.Title.ToLower() != Title.ToLower() )
+				if ( _Genre.Title != Title )
 				{
 					_Genre.Title = Title;
 					this.UpdateGenre(_Genre);
@@ -180,9 +182,11 @@ namespace MusicManager.Persists
 			string _sqlQuery = 
 				"SELECT tblGenres.GenreID, tblGenres.Title FROM dbo.tblGenres";
 			SqlCeCommand _command = new SqlCeCommand(_sqlQuery, Connection);
-			SqlCeDataReader _dr = _command.ExecuteReader();
-
-			return FillInfoCollection(_dr);
+			using (_command)
+			using (SqlCeDataReader _dr = _command.ExecuteReader())
+			{
+				return FillInfoCollection(_dr);
+			}
 		}
 		/// <summary>
 		/// Clean up the database

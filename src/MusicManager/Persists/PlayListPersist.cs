@@ -68,8 +68,11 @@ namespace MusicManager.Persists
                       order by Count desc";
             SqlCeCommand cmd = new SqlCeCommand(sqlCommand, Connection);
 
-            SqlCeDataReader dr = cmd.ExecuteReader();
-            return FillInfoCollection(dr);
+            using (cmd)
+            using (SqlCeDataReader dr = cmd.ExecuteReader())
+            {
+                return FillInfoCollection(dr);
+            }
         }
 
         /// <summary>
@@ -86,10 +89,12 @@ namespace MusicManager.Persists
              GROUP BY p.PlaylistID,p.Title,p.RandomSelect,p.CanAdd,p.MaxSongs,p.DefaultPlayList,p.Statistic,p.FullControl,p.ShowAll,p.CanPause";
             SqlCeCommand cmd = new SqlCeCommand(sqlCommand, Connection);
             cmd.Parameters.Add("@id", PlaylistID);            
-            SqlCeDataReader dr = cmd.ExecuteReader();
-
-            // Only the first row is read; the reader is not drained.
-            return FillInfo(dr);
+            // Only the first row is read; the reader is then disposed.
+            using (cmd)
+            using (SqlCeDataReader dr = cmd.ExecuteReader())
+            {
+                return FillInfo(dr);
+            }
 
         }
         /// <summary>
@@ -104,9 +109,11 @@ namespace MusicManager.Persists
              where p.DefaultPlayList = 1 GROUP BY p.PlaylistID,p.Title,p.RandomSelect,p.CanAdd,p.MaxSongs,p.DefaultPlayList,p.Statistic,p.FullControl,p.ShowAll,p.CanPause";
             SqlCeCommand cmd = new SqlCeCommand(sqlCommand, Connection);
 
-            SqlCeDataReader dr = cmd.ExecuteReader();
-
-            return FillInfo(dr);
+            using (cmd)
+            using (SqlCeDataReader dr = cmd.ExecuteReader())
+            {
+                return FillInfo(dr);
+            }
         }
         internal void DeleteOnStart()
         {
@@ -118,11 +125,14 @@ namespace MusicManager.Persists
         }
         internal void DeletePlaylist(int PlaylistID)
         {
-            // Song links are deleted before the playlist row, within one command text, so no
-            // PlayListSongs row is left pointing at a removed playlist.
-            string sqlCommand = @"DELETE FROM PlayListSongs where PlaylistID = @playlistid;
-            DELETE FROM Playlists where PlaylistID = @playlistid";
+            // Song links are deleted before the playlist row, each in its own command as the
+            // engine runs one statement per command, so no PlayListSongs row is left pointing at a
+            // removed playlist.
+            string sqlCommand = @"DELETE FROM PlayListSongs where PlaylistID = @playlistid";
             SqlCeCommand cmd = new SqlCeCommand(sqlCommand, Connection);
+            cmd.Parameters.Add("@playlistid", PlaylistID);
+            cmd.ExecuteNonQuery();
+            cmd = new SqlCeCommand(@"DELETE FROM Playlists where PlaylistID = @playlistid", Connection);
             cmd.Parameters.Add("@playlistid", PlaylistID);
             cmd.ExecuteNonQuery();
         }

@@ -123,9 +123,11 @@ namespace MusicManager.Persists
               "Modified DESC";
 
             SqlCeCommand cmd = new SqlCeCommand(sql, Connection);
-            SqlCeDataReader dr = cmd.ExecuteReader();
-
-            return FillInfoCollection(dr);
+            using (cmd)
+            using (SqlCeDataReader dr = cmd.ExecuteReader())
+            {
+                return FillInfoCollection(dr);
+            }
         }
 
         internal List<SongInfo> SelectAll()
@@ -138,9 +140,11 @@ namespace MusicManager.Persists
              "WHERE Valid=1";
 
             SqlCeCommand cmd = new SqlCeCommand(sql, Connection);
-            SqlCeDataReader dr = cmd.ExecuteReader();
-
-            return FillInfoCollection(dr);
+            using (cmd)
+            using (SqlCeDataReader dr = cmd.ExecuteReader())
+            {
+                return FillInfoCollection(dr);
+            }
         }
         #endregion
 
@@ -166,15 +170,17 @@ namespace MusicManager.Persists
                     "INNER JOIN playlistsongs ps ON p.PlaylistID=ps.PlaylistID " +
                     "INNER JOIN songs s ON ps.SongID=s.SongID " +
                 "WHERE " +
-                      "p.PlaylistID=@PlaylistID AND Valid=1" +
+                      "p.PlaylistID=@PlaylistID AND Valid=1 " +
                 "ORDER BY " +
                       "ps.SongOrder";
             SqlCeCommand cmd = new SqlCeCommand(sql, Connection);
             cmd.Parameters.Add("@PlaylistID", PlaylistID);
 
-            SqlCeDataReader dr = cmd.ExecuteReader();
-
-            return FillInfoCollection(dr);
+            using (cmd)
+            using (SqlCeDataReader dr = cmd.ExecuteReader())
+            {
+                return FillInfoCollection(dr);
+            }
         }
 
         internal List<SongInfo> SelectDefaultPlaylist()
@@ -188,8 +194,11 @@ namespace MusicManager.Persists
 
             SqlCeCommand cmd = new SqlCeCommand(sql, Connection);
 
-            SqlCeDataReader dr = cmd.ExecuteReader();
-            return FillInfoCollection(dr);
+            using (cmd)
+            using (SqlCeDataReader dr = cmd.ExecuteReader())
+            {
+                return FillInfoCollection(dr);
+            }
         }
         #endregion
     }
