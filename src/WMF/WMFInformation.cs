@@ -1,9 +1,7 @@
 using System;
 using System.CodeDom.Compiler;
 using System.Text;
-using MXFmyV0Sje7WoXdt1y;
 using WindowsMediaInterop;
-using eX64IqTJXaAVFRn7Km;
 using ProcessMemoryTools;
 
 namespace WMF
@@ -14,7 +12,7 @@ namespace WMF
 	/// </summary>
 	public class WMFInformation
 	{
-		private b.IMetadataEditor editor;
+		private WindowsMediaInterfaces.IMetadataEditor editor;
 
 		private IHeaderInfo headerInfo;
 

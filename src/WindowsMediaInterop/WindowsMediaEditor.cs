@@ -12,6 +12,6 @@ namespace WindowsMediaInterop
 		/// parameter.
 		/// </summary>
 		[DllImport("WMVCore.dll", EntryPoint = "WMCreateEditor", ExactSpelling = true, CharSet = CharSet.Unicode, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-		public static extern uint WMCreateEditor([MarshalAs(UnmanagedType.Interface)] out b.IMetadataEditor ppMetadataEditor);
+		public static extern uint WMCreateEditor([MarshalAs(UnmanagedType.Interface)] out WindowsMediaInterfaces.IMetadataEditor ppMetadataEditor);
 	}
 }

@@ -5,7 +5,7 @@ namespace WindowsMediaInterop
     /// <summary>
     /// COM interfaces of the Windows Media Format runtime (WMVCore.dll).
     /// </summary>
-    internal static class b
+    internal static class WindowsMediaInterfaces
     {
         /// <summary>
         /// IWMMetadataEditor; each method returns its HRESULT.

@@ -1,8 +1,7 @@
 using System.Runtime.InteropServices;
 using System.Text;
-using eX64IqTJXaAVFRn7Km;
 
-namespace MXFmyV0Sje7WoXdt1y
+namespace WindowsMediaInterop
 {
     /// <summary>
     /// IWMHeaderInfo of the Windows Media Format runtime, up to the slots that WMFInformation

@@ -1,4 +1,4 @@
-namespace eX64IqTJXaAVFRn7Km
+namespace WindowsMediaInterop
 {
     /// <summary>
     /// WMT_ATTR_DATATYPE of the Windows Media Format runtime.
