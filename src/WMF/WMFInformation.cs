@@ -186,23 +186,21 @@ namespace WMF
 			try
 			{
 				// A zero HRESULT means success. Any other code skips all writes and returns false.
-				uint num = WindowsMediaEditor.WMCreateEditor(out editor);
-				int num2 = Convert.ToInt32(num);
-				if (num2 == 0)
+				uint hr = WindowsMediaEditor.WMCreateEditor(out editor);
+				if (Convert.ToInt32(hr) == 0)
 				{
-					num = editor.Open(filePath);
-					num2 = Convert.ToInt32(num);
-					if (num2 == 0)
+					hr = editor.Open(filePath);
+					if (Convert.ToInt32(hr) == 0)
 					{
 						// The editor object also exposes the header interface, so this cast
 						// reaches the attribute setters on the open file.
 						headerInfo = (IHeaderInfo)editor;
 						AttributeType attributeType = AttributeType.String;
 						byte[] array;
-						ushort num3 = 0;
+						ushort length = 0;
 						// Stream number 0 addresses file-level attributes rather than the
 						// attributes of one stream.
-						ushort num4 = Convert.ToUInt16(0);
+						ushort streamNumber = 0;
 						// Each tag is written in its own try block, so a rejected attribute does
 						// not stop the tags after it.
 						try
@@ -210,14 +208,14 @@ namespace WMF
 							// UTF-16LE bytes with no terminator. The length is cast to ushort, so
 							// only lengths up to 65535 bytes (32767 chars) are kept exactly.
 							array = Encoding.Unicode.GetBytes(albumTitle);
-							num3 = (ushort)array.Length;
-							if (num3 == 0)
+							length = (ushort)array.Length;
+							if (length == 0)
 							{
 								// An empty value is sent as a null buffer with length 0 instead of
 								// a zero-length array.
 								array = null;
 							}
-							headerInfo.SetAttribute(num4, ProcessMemoryHelper.DecryptString(114), attributeType, array, num3);
+							headerInfo.SetAttribute(streamNumber, ProcessMemoryHelper.DecryptString(114), attributeType, array, length);
 						}
 						catch
 						{
@@ -225,12 +223,12 @@ namespace WMF
 						try
 						{
 							array = Encoding.Unicode.GetBytes(genre);
-							num3 = (ushort)array.Length;
-							if (num3 == 0)
+							length = (ushort)array.Length;
+							if (length == 0)
 							{
 								array = null;
 							}
-							headerInfo.SetAttribute(num4, ProcessMemoryHelper.DecryptString(144), attributeType, array, num3);
+							headerInfo.SetAttribute(streamNumber, ProcessMemoryHelper.DecryptString(144), attributeType, array, length);
 						}
 						catch
 						{
@@ -238,12 +236,12 @@ namespace WMF
 						try
 						{
 							array = Encoding.Unicode.GetBytes(artist);
-							num3 = (ushort)array.Length;
-							if (num3 == 0)
+							length = (ushort)array.Length;
+							if (length == 0)
 							{
 								array = null;
 							}
-							headerInfo.SetAttribute(num4, ProcessMemoryHelper.DecryptString(164), attributeType, array, num3);
+							headerInfo.SetAttribute(streamNumber, ProcessMemoryHelper.DecryptString(164), attributeType, array, length);
 						}
 						catch
 						{
@@ -253,12 +251,12 @@ namespace WMF
 							// Track is written as its decimal text, even though reading also
 							// accepts a DWORD.
 							array = Encoding.Unicode.GetBytes(track.ToString());
-							num3 = (ushort)array.Length;
-							if (num3 == 0)
+							length = (ushort)array.Length;
+							if (length == 0)
 							{
 								array = null;
 							}
-							headerInfo.SetAttribute(num4, ProcessMemoryHelper.DecryptString(180), attributeType, array, num3);
+							headerInfo.SetAttribute(streamNumber, ProcessMemoryHelper.DecryptString(180), attributeType, array, length);
 						}
 						catch
 						{
@@ -266,12 +264,12 @@ namespace WMF
 						try
 						{
 							array = Encoding.Unicode.GetBytes(title);
-							num3 = (ushort)array.Length;
-							if (num3 == 0)
+							length = (ushort)array.Length;
+							if (length == 0)
 							{
 								array = null;
 							}
-							headerInfo.SetAttribute(num4, ProcessMemoryHelper.DecryptString(200), attributeType, array, num3);
+							headerInfo.SetAttribute(streamNumber, ProcessMemoryHelper.DecryptString(200), attributeType, array, length);
 						}
 						catch
 						{
@@ -279,12 +277,12 @@ namespace WMF
 						try
 						{
 							array = Encoding.Unicode.GetBytes(year);
-							num3 = (ushort)array.Length;
-							if (num3 == 0)
+							length = (ushort)array.Length;
+							if (length == 0)
 							{
 								array = null;
 							}
-							headerInfo.SetAttribute(num4, ProcessMemoryHelper.DecryptString(214), attributeType, array, num3);
+							headerInfo.SetAttribute(streamNumber, ProcessMemoryHelper.DecryptString(214), attributeType, array, length);
 						}
 						catch
 						{
@@ -292,12 +290,12 @@ namespace WMF
 						try
 						{
 							array = Encoding.Unicode.GetBytes(composer);
-							num3 = (ushort)array.Length;
-							if (num3 == 0)
+							length = (ushort)array.Length;
+							if (length == 0)
 							{
 								array = null;
 							}
-							headerInfo.SetAttribute(num4, ProcessMemoryHelper.DecryptString(232), attributeType, array, num3);
+							headerInfo.SetAttribute(streamNumber, ProcessMemoryHelper.DecryptString(232), attributeType, array, length);
 						}
 						catch
 						{
@@ -305,12 +303,12 @@ namespace WMF
 						try
 						{
 							array = Encoding.Unicode.GetBytes(comment);
-							num3 = (ushort)array.Length;
-							if (num3 == 0)
+							length = (ushort)array.Length;
+							if (length == 0)
 							{
 								array = null;
 							}
-							headerInfo.SetAttribute(num4, ProcessMemoryHelper.DecryptString(258), attributeType, array, num3);
+							headerInfo.SetAttribute(streamNumber, ProcessMemoryHelper.DecryptString(258), attributeType, array, length);
 						}
 						catch
 						{
@@ -365,13 +363,11 @@ namespace WMF
 			bool result = false;
 			try
 			{
-				uint num = WindowsMediaEditor.WMCreateEditor(out editor);
-				int num2 = Convert.ToInt32(num);
-				if (num2 == 0)
+				uint hr = WindowsMediaEditor.WMCreateEditor(out editor);
+				if (Convert.ToInt32(hr) == 0)
 				{
-					num = editor.Open(filePath);
-					num2 = Convert.ToInt32(num);
-					if (num2 == 0)
+					hr = editor.Open(filePath);
+					if (Convert.ToInt32(hr) == 0)
 					{
 						headerInfo = (IHeaderInfo)editor;
 						// pType is overwritten by each lookup, so every branch checks the type
@@ -382,7 +378,7 @@ namespace WMF
 						{
 							// A DWORD is 4 little-endian bytes, read as unsigned so values above
 							// int.MaxValue do not turn negative.
-							bitRate = Convert.ToInt64(BitConverter.ToUInt32(attributeByName, 0));
+							bitRate = BitConverter.ToUInt32(attributeByName, 0);
 						}
 						attributeByName = GetAttributeByName(headerInfo, ProcessMemoryHelper.DecryptString(302), ref pType);
 						if (pType == AttributeType.String && attributeByName != null)
@@ -487,22 +483,18 @@ namespace WMF
 		{
 			try
 			{
-				ushort pwStreamNum = Convert.ToUInt16(0);
+				ushort pwStreamNum = 0;
 				ushort pcbLength = 0;
-				int num = 0;
 				// The first call passes a null buffer and only gets back the required length in
 				// pcbLength.
-				uint attributeByName = headerInfo.GetAttributeByName(ref pwStreamNum, name, out pType, null, ref pcbLength);
-				int num2 = Convert.ToInt32(attributeByName);
-				if (num2 == 0)
+				uint hr = headerInfo.GetAttributeByName(ref pwStreamNum, name, out pType, null, ref pcbLength);
+				if (Convert.ToInt32(hr) == 0)
 				{
-					num = Convert.ToInt32(pcbLength);
-					byte[] array = new byte[num];
+					byte[] array = new byte[pcbLength];
 					// The second call fills a buffer of exactly that length. Both calls must
 					// succeed before bytes are returned.
-					attributeByName = headerInfo.GetAttributeByName(ref pwStreamNum, name, out pType, array, ref pcbLength);
-					num2 = Convert.ToInt32(attributeByName);
-					if (num2 == 0)
+					hr = headerInfo.GetAttributeByName(ref pwStreamNum, name, out pType, array, ref pcbLength);
+					if (Convert.ToInt32(hr) == 0)
 					{
 						return array;
 					}
