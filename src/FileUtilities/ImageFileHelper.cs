@@ -23,8 +23,8 @@ namespace FileUtilities
 				src.UriSource = new Uri(path);
 				// Decoding straight to 164 pixels keeps memory low for cover images; setting both
 				// sides does not preserve the aspect ratio.
-				src.DecodePixelWidth = (int)164;// adjust as per your need
-				src.DecodePixelHeight = (int)164;// adjust as per your need
+				src.DecodePixelWidth = 164;// adjust as per your need
+				src.DecodePixelHeight = 164;// adjust as per your need
 				RenderOptions.SetBitmapScalingMode(src, BitmapScalingMode.LowQuality);
 				src.EndInit();
 				// Freezing makes the image read-only so it can be used from threads other than the
@@ -47,8 +47,8 @@ namespace FileUtilities
 				src.BeginInit();
 				src.UriSource = new Uri(path);
 				// Same as GetImage, but decoded at 35 by 35 pixels for list thumbnails.
-				src.DecodePixelWidth = (int)35;// adjust as per your need
-				src.DecodePixelHeight = (int)35;// adjust as per your need
+				src.DecodePixelWidth = 35;// adjust as per your need
+				src.DecodePixelHeight = 35;// adjust as per your need
 				src.EndInit();
 				src.Freeze();
 

@@ -58,16 +58,16 @@ namespace MusicManager.Persists
 		/// </param>
 		private List<GenreInfo> FillInfoCollection(SqlCeDataReader dr)
 		{
-			List<GenreInfo> _animalInfoList = new List<GenreInfo>();
+			List<GenreInfo> _genreInfoList = new List<GenreInfo>();
 
 			GenreInfo _Info = null;
 			// Loops until FillInfo returns null on the first Read that finds no row; an empty
 			// result gives an empty list.
 			while ( (_Info = FillInfo(dr)) != null )
 			{
-				_animalInfoList.Add(_Info);
+				_genreInfoList.Add(_Info);
 			}
-			return _animalInfoList;
+			return _genreInfoList;
 		}
 
 		#endregion

@@ -227,11 +227,9 @@ namespace MusicManager.Persists
 
 		public static string SafeSqlString2(string inputSQL)
 		{
-			string inputRetSQL = inputSQL;
 			// Doubles each single quote for use inside a quoted SQL literal, so O'Brien becomes
 			// O''Brien.
-			inputRetSQL = inputSQL.Replace("'", "''");
-			return inputRetSQL;
+			return inputSQL.Replace("'", "''");
 
 		}
 	}

@@ -60,8 +60,8 @@ namespace MusicManager.Properties
 		{
 			// GetObject returns null when the name is not found, and the cast below then returns
 			// null too. A resource of another type makes the cast throw.
-			object @object = ResourceManager.GetObject(ProcessMemoryHelper.DecryptString(0), resourceCulture);
-			return (global::System.Drawing.Bitmap)@object;
+			object obj = ResourceManager.GetObject(ProcessMemoryHelper.DecryptString(0), resourceCulture);
+			return (global::System.Drawing.Bitmap)obj;
 		}
 	}
 }

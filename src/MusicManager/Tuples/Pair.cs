@@ -52,8 +52,8 @@ namespace MusicManager.Tuples
 		[DebuggerHidden]
 		public override bool Equals(object value)
 		{
-			Pair<T0, T1> anonymousType = value as Pair<T0, T1>;
-			return anonymousType != null && EqualityComparer<T0>.Default.Equals(first, anonymousType.first) && EqualityComparer<T1>.Default.Equals(second, anonymousType.second);
+			Pair<T0, T1> other = value as Pair<T0, T1>;
+			return other != null && EqualityComparer<T0>.Default.Equals(first, other.first) && EqualityComparer<T1>.Default.Equals(second, other.second);
 		}
 
 		/// <summary>
@@ -63,9 +63,9 @@ namespace MusicManager.Tuples
 		[DebuggerHidden]
 		public override int GetHashCode()
 		{
-			int num = -484578456;
-			num = -1521134295 * num + EqualityComparer<T0>.Default.GetHashCode(first);
-			return -1521134295 * num + EqualityComparer<T1>.Default.GetHashCode(second);
+			int hash = -484578456;
+			hash = -1521134295 * hash + EqualityComparer<T0>.Default.GetHashCode(first);
+			return -1521134295 * hash + EqualityComparer<T1>.Default.GetHashCode(second);
 		}
 	}
 }

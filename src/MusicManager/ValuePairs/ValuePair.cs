@@ -52,8 +52,8 @@ namespace MusicManager.ValuePairs
 		[DebuggerHidden]
 		public override bool Equals(object value)
 		{
-			ValuePair<T0, T1> anonymousType = value as ValuePair<T0, T1>;
-			return anonymousType != null && EqualityComparer<T0>.Default.Equals(first, anonymousType.first) && EqualityComparer<T1>.Default.Equals(second, anonymousType.second);
+			ValuePair<T0, T1> other = value as ValuePair<T0, T1>;
+			return other != null && EqualityComparer<T0>.Default.Equals(first, other.first) && EqualityComparer<T1>.Default.Equals(second, other.second);
 		}
 
 		/// <summary>
@@ -62,9 +62,9 @@ namespace MusicManager.ValuePairs
 		[DebuggerHidden]
 		public override int GetHashCode()
 		{
-			int num = -1622842343;
-			num = -1521134295 * num + EqualityComparer<T0>.Default.GetHashCode(first);
-			return -1521134295 * num + EqualityComparer<T1>.Default.GetHashCode(second);
+			int hash = -1622842343;
+			hash = -1521134295 * hash + EqualityComparer<T0>.Default.GetHashCode(first);
+			return -1521134295 * hash + EqualityComparer<T1>.Default.GetHashCode(second);
 		}
 	}
 }
