@@ -1,5 +1,5 @@
 // Stand-in for ProcessMemoryTools, the code's own string hiding. The hidden strings are not in
-// the first commit and stay hidden: DecryptString decodes nothing and gives an empty string.
+// these sources and stay hidden: DecryptString decodes nothing and gives an empty string.
 using System.Reflection;
 
 namespace ProcessMemoryTools
